@@ -1,0 +1,51 @@
+using System;
+using Common.Native;
+using static Common.Native.N;
+
+namespace Common.UI {
+    public static class MinimapAnchor {
+        /// <summary>
+        /// Recomputed on every call, so it follows the current resolution and safe-zone size.
+        /// </summary>
+        public static Minimap GetMinimapAnchor() {
+            float xOffset = GetSafeZoneSize();
+            float safeZone = 0.05f;
+            double bottomOffset = 0.05;
+            float aspectRatio = GetAspectRatio(false);
+            // Aspect ratios above 2 are treated as 16:9.
+            if (aspectRatio > 2f) {
+                aspectRatio = 16f / 9f;
+            }
+            int screenWidth = 1920;
+            int screenHeight = 1080;
+            GetActualScreenResolution(out screenWidth, out screenHeight);
+            float unitX = 1f / screenWidth;
+            float unitY = 1f / screenHeight;
+            // At 16:9 the width is 1/(4*1.778) = 0.1406 and the height is 1/5.674 = 0.1762. With a
+            // safe zone size of 0.9, LeftX is 0.05*0.1*10 = 0.05.
+            Minimap minimap = new Minimap() {
+                Width = unitX * (screenWidth / (4f * aspectRatio)),
+                Height = unitY * (screenHeight / 5.674f),
+                LeftX = unitX * (screenWidth * (safeZone * (Math.Abs(xOffset - 1f) * 10f)))
+            };
+
+            if (aspectRatio > 2f) {
+                minimap.LeftX += minimap.Width * 0.845f;
+                minimap.Width *= 0.76f;
+            } else if (aspectRatio > 1.8f) {
+                minimap.LeftX += minimap.Width * 0.2225f;
+                minimap.Width *= 0.995f;
+            }
+
+            // Uses the same safe-zone scaling, so a safe zone size of 0.9 gives 1 - 0.05 = 0.95.
+            minimap.BottomY = 1f - unitY * (screenHeight * ((float)bottomOffset * (Math.Abs(xOffset - 1f) * 10f)));
+            minimap.RightX = minimap.LeftX + minimap.Width;
+            minimap.TopY = minimap.BottomY - minimap.Height;
+            minimap.X = minimap.LeftX;
+            minimap.Y = minimap.TopY;
+            minimap.UnitX = unitX;
+            minimap.UnitY = unitY;
+            return minimap;
+        }
+    }
+}
