@@ -1,0 +1,7 @@
+namespace Common.UI {
+    public enum Alignment {
+        Left,
+        Center,
+        Right
+    }
+}
