@@ -1,5 +1,5 @@
-// Stand-in for RagePluginHook's native calls into the game. Each call is recorded and answered by
-// the handler the caller registers for that native, or by the default of the type asked for.
+// Stand-in for RagePluginHook and the game: native calls are recorded and answered by the handler
+// the caller registers for that native, or by the default of the type asked for.
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
