@@ -69,7 +69,7 @@ public class JobTests {
     }
 
     [Theory]
-    [InlineData(21f / 9f, 0.05, 0.140625)]
+    [InlineData(21f / 9f, 0.05 + 0.140625 * 0.845, 0.140625 * 0.76)]
     [InlineData(1.9f, 0.05 + 0.2225 / 7.6, 0.995 / 7.6)]
     public void WideAspectRatiosAdjustTheMinimap(float aspectRatio, double leftX, double width) {
         Screen(aspectRatio);

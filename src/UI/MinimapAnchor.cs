@@ -12,7 +12,8 @@ namespace Common.UI {
             float safeZone = 0.05f;
             double bottomOffset = 0.05;
             float aspectRatio = GetAspectRatio(false);
-            // Aspect ratios above 2 are treated as 16:9.
+            float screenAspectRatio = aspectRatio;
+            // Aspect ratios above 2 are sized as 16:9, then corrected below for the ultrawide screen.
             if (aspectRatio > 2f) {
                 aspectRatio = 16f / 9f;
             }
@@ -29,7 +30,7 @@ namespace Common.UI {
                 LeftX = unitX * (screenWidth * (safeZone * (Math.Abs(xOffset - 1f) * 10f)))
             };
 
-            if (aspectRatio > 2f) {
+            if (screenAspectRatio > 2f) {
                 minimap.LeftX += minimap.Width * 0.845f;
                 minimap.Width *= 0.76f;
             } else if (aspectRatio > 1.8f) {
