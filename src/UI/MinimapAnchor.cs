@@ -1,5 +1,4 @@
 using System;
-using Common.Native;
 using static Common.Native.N;
 
 namespace Common.UI {
@@ -8,18 +7,16 @@ namespace Common.UI {
         /// Recomputed on every call, so it follows the current resolution and safe-zone size.
         /// </summary>
         public static Minimap GetMinimapAnchor() {
-            float xOffset = GetSafeZoneSize();
-            float safeZone = 0.05f;
-            double bottomOffset = 0.05;
+            float safeZoneSize = GetSafeZoneSize();
+            float leftOffset = 0.05f;
+            float bottomOffset = 0.05f;
             float aspectRatio = GetAspectRatio(false);
             float screenAspectRatio = aspectRatio;
             // Aspect ratios above 2 are sized as 16:9, then corrected below for the ultrawide screen.
             if (aspectRatio > 2f) {
                 aspectRatio = 16f / 9f;
             }
-            int screenWidth = 1920;
-            int screenHeight = 1080;
-            GetActualScreenResolution(out screenWidth, out screenHeight);
+            GetActualScreenResolution(out int screenWidth, out int screenHeight);
             float unitX = 1f / screenWidth;
             float unitY = 1f / screenHeight;
             // At 16:9 the width is 1/(4*1.778) = 0.1406 and the height is 1/5.674 = 0.1762. With a
@@ -27,7 +24,7 @@ namespace Common.UI {
             Minimap minimap = new Minimap() {
                 Width = unitX * (screenWidth / (4f * aspectRatio)),
                 Height = unitY * (screenHeight / 5.674f),
-                LeftX = unitX * (screenWidth * (safeZone * (Math.Abs(xOffset - 1f) * 10f)))
+                LeftX = unitX * (screenWidth * (leftOffset * (Math.Abs(safeZoneSize - 1f) * 10f)))
             };
 
             if (screenAspectRatio > 2f) {
@@ -39,7 +36,7 @@ namespace Common.UI {
             }
 
             // Uses the same safe-zone scaling, so a safe zone size of 0.9 gives 1 - 0.05 = 0.95.
-            minimap.BottomY = 1f - unitY * (screenHeight * ((float)bottomOffset * (Math.Abs(xOffset - 1f) * 10f)));
+            minimap.BottomY = 1f - unitY * (screenHeight * (bottomOffset * (Math.Abs(safeZoneSize - 1f) * 10f)));
             minimap.RightX = minimap.LeftX + minimap.Width;
             minimap.TopY = minimap.BottomY - minimap.Height;
             minimap.X = minimap.LeftX;
