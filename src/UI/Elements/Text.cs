@@ -1,5 +1,3 @@
-using Common.UI;
-
 using static Common.Native.N;
 using Rage.Native;
 
@@ -10,7 +8,7 @@ namespace Common.UI.Elements {
     /// the minimap's top edge.
     /// </summary>
     public static void Draw(float x, float y, float scale, string text, System.Drawing.Color color, Alignment alignment = Alignment.Left) {
-        Minimap minimap = Common.UI.MinimapAnchor.GetMinimapAnchor(); 
+        Minimap minimap = MinimapAnchor.GetMinimapAnchor();
         x = minimap.X + minimap.Width * x;
         y = minimap.Y - y;
         // These style settings apply to the text drawn by the display command below, so they come
@@ -39,9 +37,7 @@ namespace Common.UI.Elements {
     /// Draws white centred text where the world position projects onto the screen.
     /// </summary>
     public static void Draw3D(Rage.Vector3 pos, string text, float width) {
-        Rage.Vector2 data = World3DToScreen2D(pos.X, pos.Y, pos.Z);
-        float screenX = data.X;
-        float screenY = data.Y;
+        Rage.Vector2 screenPosition = World3DToScreen2D(pos.X, pos.Y, pos.Z);
 
         SetTextScale(0.35f, 0.35f);
         SetTextFont(4);
@@ -50,7 +46,7 @@ namespace Common.UI.Elements {
         BeginTextCommandDisplayText("STRING");
         SetTextCentre(true);
         AddTextComponentSubstringPlayerName(text);
-        EndTextCommandDisplayText(screenX, screenY);
+        EndTextCommandDisplayText(screenPosition.X, screenPosition.Y);
     }
 
     /// <summary>
@@ -59,7 +55,7 @@ namespace Common.UI.Elements {
     private static Rage.Vector2 World3DToScreen2D(float worldX, float worldY, float worldZ) {
         NativePointer screenPosX = new NativePointer();
         NativePointer screenPosY = new NativePointer();
-        Rage.Native.NativeFunction.Natives.x34E82F05DF2974F5<bool>(worldX, worldY, worldZ, screenPosX, screenPosY);
+        NativeFunction.Natives.x34E82F05DF2974F5<bool>(worldX, worldY, worldZ, screenPosX, screenPosY);
         return new Rage.Vector2(screenPosX.GetValue<float>(), screenPosY.GetValue<float>());
     }
 }
