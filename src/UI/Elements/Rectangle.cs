@@ -8,7 +8,7 @@ namespace Common.UI.Elements {
         public SizeF SizeF { get; set; }
         public virtual bool Enabled { get; set; }
         public virtual PointF Position { get; set; }
-        public virtual System.Drawing.Color Color { get; set; }
+        public virtual Color Color { get; set; }
 
         public Rectangle() {
             Enabled = true;
@@ -50,8 +50,8 @@ namespace Common.UI.Elements {
         public static void Draw(PointF position, SizeF size, Color color) {
             float width = size.Width / 1280.0f;
             float height = size.Height / 720.0f;
-            float x = (float)position.X / 1280.0f + width * 0.5f;
-            float y = (float)position.Y / 720.0f + height * 0.5f;
+            float x = position.X / 1280.0f + width * 0.5f;
+            float y = position.Y / 720.0f + height * 0.5f;
             Native.N.DrawRect(x, y, width, height, color.R, color.G, color.B, color.A);
         }
     }
