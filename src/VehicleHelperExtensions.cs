@@ -127,13 +127,13 @@ namespace Common
 
         public static float PetrolTankHealth(this Vehicle vehicle)
         {
-            return NativeFunction.CallByHash<float>(0x7D5DABE888D2D074, new NativeArgument[1] { vehicle });
+            return NativeFunction.CallByHash<float>(0x7D5DABE888D2D074, vehicle);
         }
 
         public static string DisplayName(this Vehicle vehicle)
         {
             // This native takes the model hash, not the vehicle.
-            return (string)NativeFunction.CallByHash(0xB215AAC32D25D019, typeof(string), new NativeArgument[1] { vehicle.Model.Hash });
+            return (string)NativeFunction.CallByHash(0xB215AAC32D25D019, typeof(string), vehicle.Model.Hash);
         }
     }
 }
