@@ -1,4 +1,4 @@
-// Runs each job once, with the stand-in in stubs/ playing the game's part.
+// Runs each feature once, with the stand-in in stubs/ playing the game's part.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -43,18 +43,18 @@ var names = new Dictionary<uint, string> { [0xB779A091] = "ADDER" };
 NativeFunction.Handlers["0x7D5DABE888D2D074"] = a => tankHealth[(Vehicle)a[0]];
 NativeFunction.Handlers["0xB215AAC32D25D019"] = a => names[(uint)a[0]];
 
-void Run(string job, Func<object> action) {
+void Run(string feature, Func<object> action) {
     NativeFunction.Calls.Clear();
-    Console.WriteLine(job + ": " + action());
+    Console.WriteLine(feature + ": " + action());
     foreach (var call in NativeFunction.Calls) Console.WriteLine("    " + call);
 }
 
-Run("1. minimap", () => {
+Run("minimap", () => {
     Minimap m = MinimapAnchor.GetMinimapAnchor();
     return $"left {m.LeftX} bottom {m.BottomY} width {m.Width} height {m.Height}";
 });
-Run("2. rect from the minimap's left and bottom edges", () => { Rect.Draw(0.01f, 0.02f, 0.1f, 0.01f, 0, 0, 0, 180); return "drawn"; });
-Run("3. rectangle: draw, offset draw, disabled draw, static draw", () => {
+Run("rect from the minimap's left and bottom edges", () => { Rect.Draw(0.01f, 0.02f, 0.1f, 0.01f, 0, 0, 0, 180); return "drawn"; });
+Run("rectangle: draw, offset draw, disabled draw, static draw", () => {
     var rectangle = new Common.UI.Elements.Rectangle(new PointF(640, 360), new SizeF(128, 72), Color.Red);
     rectangle.Draw();
     rectangle.Draw(new SizeF(64, 36));
@@ -63,8 +63,8 @@ Run("3. rectangle: draw, offset draw, disabled draw, static draw", () => {
     Common.UI.Elements.Rectangle.Draw(new PointF(0, 0), new SizeF(1280, 720), Color.Blue);
     return $"position stays {rectangle.Position}";
 });
-Run("4. right-aligned text", () => { Text.Draw(0.5f, 0.03f, 0.4f, "Speed", Color.White, Alignment.Right); return "drawn"; });
-Run("5. text at (2, 10, 1)", () => { Text.Draw3D(new Vector3(2, 10, 1), "Here", 0f); return "drawn"; });
+Run("right-aligned text", () => { Text.Draw(0.5f, 0.03f, 0.4f, "Speed", Color.White, Alignment.Right); return "drawn"; });
+Run("text at (2, 10, 1)", () => { Text.Draw3D(new Vector3(2, 10, 1), "Here", 0f); return "drawn"; });
 var parked = new Vehicle(new Model(0xB779A091), IntPtr.Zero);
-Run("6. engine figures", () => $"rpm {car.CurrentRPM()} acceleration {car.Acceleration()} oil {car.OilLevel()} wheel speed {car.WheelSpeed()}; at address zero rpm {parked.CurrentRPM()}");
-Run("7. vehicle natives", () => $"torque multiplier {car.EngineTorqueMultiplier(2f)} petrol tank {car.PetrolTankHealth()} name {car.DisplayName()}");
+Run("engine figures", () => $"rpm {car.CurrentRPM()} acceleration {car.Acceleration()} oil {car.OilLevel()} wheel speed {car.WheelSpeed()}; at address zero rpm {parked.CurrentRPM()}");
+Run("vehicle natives", () => $"torque multiplier {car.EngineTorqueMultiplier(2f)} petrol tank {car.PetrolTankHealth()} name {car.DisplayName()}");

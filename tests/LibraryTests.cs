@@ -17,7 +17,7 @@ using Rectangle = Common.UI.Elements.Rectangle;
 // The stand-in's state is static and VehicleHelperExtensions scans once per process.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests {
+public class LibraryTests {
     const int RpmOffset = 0x850, OilOffset = 0x100, WheelSpeedOffset = 0xA10;
 
     [ModuleInitializer]
@@ -35,7 +35,7 @@ public class JobTests {
         return image.ToArray();
     }
 
-    public JobTests() => Screen(16f / 9f);
+    public LibraryTests() => Screen(16f / 9f);
 
     static void Screen(float aspectRatio) {
         NativeFunction.Reset();
